@@ -5,6 +5,10 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
+[assembly: WebResource("Evrefen.Web.UI.WebControls.highslide.css", "text/css")]
+[assembly: WebResource("Evrefen.Web.UI.WebControls.highslide.js", "text/javascript")]
+[assembly: WebResource("Evrefen.Web.UI.WebControls.highslide-html.js", "text/javascript")]
+
 namespace Evrefen.Web.UI.WebControls
 {
     /// <summary>
@@ -130,16 +134,15 @@ namespace Evrefen.Web.UI.WebControls
 
             this.Page.ClientScript.RegisterClientScriptResource(this.GetType(), "Evrefen.Web.UI.WebControls.highslide-html.js");
 
-            // Both modes share one key, so only the first instance that registers sets its
-            // element's class. Startup scripts run after the form markup, so the element already
-            // exists.
-            if (!this.Page.ClientScript.IsStartupScriptRegistered("baseTextScript"))
+            // Each link registers under a key of its own, so every instance sets its element's
+            // class. Startup scripts run after the form markup, so the element already exists.
+            if (!this.Page.ClientScript.IsStartupScriptRegistered("baseTextScript" + ClientID))
             {
                 if (ControlType == InputType.Div)
                 {
                     if (!string.IsNullOrEmpty(DivID))
                     {
-                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "baseTextScript",
+                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "baseTextScript" + ClientID,
                             @"<script type='text/javascript'>
                             document.getElementById('" + DivID + "').className='highslide-html-content';</script>", false);
                     }
@@ -148,7 +151,7 @@ namespace Evrefen.Web.UI.WebControls
                 {
                     if (!string.IsNullOrEmpty(CaptionID))
                     {
-                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "baseTextScript",
+                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "baseTextScript" + ClientID,
                             @"<script type='text/javascript'>
                             document.getElementById('" + CaptionID + "').className='highslide-caption';</script>", false);
                     }

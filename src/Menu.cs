@@ -17,23 +17,6 @@ using System.Runtime.CompilerServices;
 namespace Evrefen.Web.UI.WebControls
 {
     /// <summary>
-    /// Raised once per menu click postback, after the event argument has been split into next item
-    /// and extra arguments.
-    /// </summary>
-    public delegate void MenuItemClickedHandler(MenuItemClickedEventArgs e);
-    /// <summary>
-    /// The handler sets skip to drop the item entirely, or clears isAuthorized to render it
-    /// disabled, optionally with its own tool tip.
-    /// </summary>
-    public delegate void MenuItemCheckPermissionHandler(XmlNode menu, string permissions, bool forcePermission, string caption,
-        string toolTip, out bool skip, out bool isAuthorized, out string unauthorizedToolTip);
-    /// <summary>
-    /// Lets a page hide an item or add raw attribute text to its opening element before permissions
-    /// are checked.
-    /// </summary>
-    public delegate void MenuItemRanderHandler(XmlNode menu, out bool skip, out string attr);
-
-    /// <summary>
     /// Menu bar built from an XML definition. The page settings are read once on the first load and
     /// kept in ViewState, and clicks come back through RaisePostBackEvent.
     /// </summary>
@@ -243,11 +226,11 @@ namespace Evrefen.Web.UI.WebControls
                 if (forcePermit && permissions.Length > 0)
                 {
                         isAuthorized = true;
-
-                        if (MenubarSettings.ommitNotAuthMenus && !isAuthorized)
-                            skip = true;
                 }
             }
+
+            if (MenubarSettings.ommitNotAuthMenus && !isAuthorized)
+                skip = true;
 
             // A skipped item is never rendered, so only items that are kept but denied get marked
             // disabled and have their tool tip replaced.
@@ -481,7 +464,7 @@ namespace Evrefen.Web.UI.WebControls
         }
         /// <summary>
         /// Copies a fixed list of child elements in this order. Elements missing from the item and
-        /// those in m_SkipElements are left out. Text is copied without escaping.
+        /// those in m_SkipElements are left out. Text is copied escaped.
         /// </summary>
         protected void AppendMenuXml(XmlNode menu)
         {
@@ -582,8 +565,7 @@ namespace Evrefen.Web.UI.WebControls
                 // 转换为菜单XML为HTML
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                // The built string must be well-formed XML. Item text is copied unescaped, so a
-                // stray '<' or '&' in the definition makes this throw.
+                // The built string must be well-formed XML, so item text is copied escaped.
                 xmlDoc.LoadXml(sbMenu.ToString());
                 sbMenu.Remove(0, sbMenu.Length); // 丢弃值
 
@@ -799,14 +781,14 @@ namespace Evrefen.Web.UI.WebControls
         private string GetMenuXmlElement(XmlNode node)
         {
             // Rebuilds an element from its name and text. An element "caption" with text "Orders"
-            // gives "<caption>Orders</caption>", and any attributes on it are lost.
+            // gives "<caption>Orders</caption>", its text escaped, and any attributes on it are lost.
             string strformat = "<{0}>{1}</{2}>";
             if (node == null)
                 return string.Empty;
             else if (m_SkipElements.Contains(node.Name))
                 return string.Empty;
             else
-                return string.Format(strformat, node.Name, node.InnerText, node.Name);
+                return string.Format(strformat, node.Name, SecurityElement.Escape(node.InnerText), node.Name);
         }//
        
         
