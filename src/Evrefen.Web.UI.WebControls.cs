@@ -25,7 +25,7 @@ namespace Evrefen.Web.UI.WebControls
 
 
 		[Description("Javascript脚本文件所在目录.")]
-		[DefaultValue("./")]
+		[DefaultValue("menu/js")]
 		public string ScriptPath
 		{
 			get
@@ -44,7 +44,7 @@ namespace Evrefen.Web.UI.WebControls
 		[
 		Bindable(true), 
 			Category("Appearance"), 
-			DefaultValue("")
+			DefaultValue("menu/images")
 		]
 		public string ImageUrl 
 		{
@@ -68,7 +68,7 @@ namespace Evrefen.Web.UI.WebControls
 		}
 
 		[Description("Javascript脚本文件所在目录.")]
-		[DefaultValue("./")]
+		[DefaultValue("menu/xml/contextmenu.xml")]
 		public string XmlFileFullPathName
 		{
 			get

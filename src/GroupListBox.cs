@@ -75,17 +75,21 @@ namespace Evrefen.Web.UI.WebControls
         private void RenderListItem(ListItem li, HtmlTextWriter writer)
         {
             writer.WriteBeginTag("option");
-            writer.WriteAttribute("value", li.Value);
+            writer.WriteAttribute("value", li.Value, true);
             if (li.Selected)
             {
                 writer.WriteAttribute("selected", "selected");
+            }
+            if (!li.Enabled)
+            {
+                writer.WriteAttribute("disabled", "disabled");
             }
             foreach (string key in li.Attributes.Keys)
             {
                 writer.WriteAttribute(key, li.Attributes[key]);
             }
             writer.Write('>');
-            // Option text is HTML-encoded here, while the heading label below is written through
+            // Option text is HTML-encoded here, and the heading label below is encoded by
             // WriteAttribute.
             HttpUtility.HtmlEncode(li.Text, writer);
             writer.WriteEndTag("option");
@@ -95,7 +99,7 @@ namespace Evrefen.Web.UI.WebControls
         private void OptionGroupBeginTag(ListItem li, HtmlTextWriter writer)
         {
             writer.WriteBeginTag("optgroup");
-            writer.WriteAttribute("label", li.Text);
+            writer.WriteAttribute("label", li.Text, true);
             foreach (string key in li.Attributes.Keys)
             {
                 writer.WriteAttribute(key, li.Attributes[key]);

@@ -212,9 +212,8 @@ namespace Evrefen.Web.UI.WebControls
             caption = GetMenuXmlElementValue(menu.SelectSingleNode("caption"));
             toolTip = GetMenuXmlElementValue(menu.SelectSingleNode("toolTip"));
 
-            // The node belongs to the document held in the application cache, so text written here
-            // stays there for later renders. disabled is reset to "false" first so a denial from
-            // an earlier check does not stick.
+            // The node belongs to this render's copy of the cached document, so text written here
+            // reaches no other request. disabled is reset to "false" first.
             if (menu.SelectSingleNode("disabled") != null)
                 menu.SelectSingleNode("disabled").InnerText = disabled;
             if (MenuItemCheckPermissionEvent != null)
@@ -241,6 +240,8 @@ namespace Evrefen.Web.UI.WebControls
 
                 // The tool tip is replaced in this order: the handler's message, then the item's
                 // accessDeniedMessage element, then a fixed text.
+                if (menu.SelectSingleNode("toolTip") == null)
+                    menu.AppendChild(menu.OwnerDocument.CreateElement("toolTip"));
                 if (errorToolTip.Length > 0)
                     menu.SelectSingleNode("toolTip").InnerText = errorToolTip;
                 else
@@ -261,12 +262,12 @@ namespace Evrefen.Web.UI.WebControls
             }
         }
         /// <summary>
-        /// Every Menu instance in the application shares one cache key. Whichever file is loaded
-        /// first is served to all of them, whatever their MenuXMLFileName.
+        /// Each file is cached under its own path, so every Menu gets the document of its
+        /// MenuXMLFileName.
         /// </summary>
         private XmlDocument GetMenuXml()
         {
-            XmlDocument xdoc = this.Page.Cache["CacheMenuXmlData"] as XmlDocument;
+            XmlDocument xdoc = this.Page.Cache["CacheMenuXmlData" + m_ControlFilesPath + MenuXMLFileName] as XmlDocument;
 
             if (xdoc == null)
             {
@@ -280,7 +281,7 @@ namespace Evrefen.Web.UI.WebControls
                     xdoc.Load(m_ControlFilesPath + "\\xml\\" + MenuXMLFileName);
 
                 // 将加载的菜单XML装入缓存
-                this.Page.Cache["CacheMenuXmlData"] = xdoc;
+                this.Page.Cache["CacheMenuXmlData" + m_ControlFilesPath + MenuXMLFileName] = xdoc;
             }
 
             return xdoc;
@@ -343,8 +344,8 @@ namespace Evrefen.Web.UI.WebControls
             output.Write("var gNextMenu = '" + EncodeJsString(NextMenuItem) + "';");
             output.Write("var gCurrentMenu = '" + EncodeJsString(CurrentMenuItem) + "';");
             // 客户端菜单
-            // 使用xmlmenudefault.defaultLink 默认站点设置
-            output.Write("var gDefaultLink = '" + MenubarSettings.defaultLink + "';");
+            // 使用 DefaultLink，未设置时为 xmlmenudefault.defaultLink 默认站点设置
+            output.Write("var gDefaultLink = '" + DefaultLink + "';");
             output.Write("var gTriggerPostBack = '" + MenubarSettings.triggerPostBack.ToString().ToLower() + "';");
             output.Write("var gFrameDivHolder = '" + MenubarSettings.frameDivHolderID + "';");
             output.Write("var gCustomOnClick = '" + MenubarSettings.customOnClick + "';");
@@ -376,13 +377,14 @@ namespace Evrefen.Web.UI.WebControls
             {
                 // 输出 菜单数据
                 output.Write("<xml id='xmlMenuData' src='" + MenuXMLRelPath + "/xml/" + MenuXMLFileName + "'/>" + Environment.NewLine);
+                string menuHtmlKey = "MenuHtml" + m_ControlFilesPath + MenuXMLFileName + PageUrl + MenubarSettings.customXSLFile;
 
                 // 缓存菜单不存在
-                if (this.Page.Cache["MenuHtml"] == null)
+                if (this.Page.Cache[menuHtmlKey] == null)
                 {
 
                     // 得到菜单XSLT样式文件路径
-                    string xsltFilePath = this.Page.Server.MapPath(PageUrl + MenuXMLRelPath + "/xml/" + MenubarSettings.customXSLFile);
+                    string xsltFilePath = this.Page.Server.MapPath(PageUrl + (PageUrl.Length > 0 ? "/" : "") + MenuXMLRelPath + "/xml/" + MenubarSettings.customXSLFile);
 
                     // 装载转换样式
                     XslTransform xslt = new XslTransform();
@@ -399,7 +401,7 @@ namespace Evrefen.Web.UI.WebControls
                         // The transform runs on the unfiltered cached document, because no
                         // server-side permission check happens in this branch.
                         xslt.Transform(GetMenuXml().CreateNavigator(), null, transformedHtml);
-                        this.Page.Cache["MenuHtml"] = "<div id='divMenu' style='position: absolute;'>" + transformedHtml.ToString() + "</div>";
+                        this.Page.Cache[menuHtmlKey] = "<div id='divMenu' style='position: absolute;'>" + transformedHtml.ToString() + "</div>";
                     }
                     finally
                     {
@@ -409,7 +411,7 @@ namespace Evrefen.Web.UI.WebControls
                 }
 
                 // 呈现菜单HTML控制
-                output.Write(this.Page.Cache["MenuHtml"]);
+                output.Write(this.Page.Cache[menuHtmlKey]);
             }
         }
         #endregion
@@ -503,7 +505,7 @@ namespace Evrefen.Web.UI.WebControls
 
                 // 生成内嵌 Xml 数据
                 output.Write("<xml id='xmlMenuData'>");
-                XmlDocument menuXml = GetMenuXml();
+                XmlDocument menuXml = (XmlDocument)GetMenuXml().Clone();
 
                 // 从菜单节点开始呈现菜单项
                 string xpath = CONTROL_FOLDER_NAME;
@@ -543,12 +545,13 @@ namespace Evrefen.Web.UI.WebControls
         {
             // 输出菜单数据
             output.Write("<xml id='xmlMenuData' src='/" + MenuXMLRelPath + "/xml/" + MenuXMLFileName + "'/>" + Environment.NewLine);
+            string menuHtmlKey = "MenuHtml" + m_ControlFilesPath + MenuXMLFileName + PageUrl + MenubarSettings.customXSLFile;
 
             // 用于存储在会话中的 HTML 不存在
-            if (this.Page.Session["MenuHtml"] == null)
+            if (this.Page.Session[menuHtmlKey] == null)
             {
                 // 读取XML菜单配置
-                XmlDocument menuXml = GetMenuXml();
+                XmlDocument menuXml = (XmlDocument)GetMenuXml().Clone();
 
                 // 从菜单根位置开始呈现菜单项
                 string xpath = CONTROL_FOLDER_NAME;
@@ -570,7 +573,7 @@ namespace Evrefen.Web.UI.WebControls
                 sbMenu.Remove(0, sbMenu.Length); // 丢弃值
 
                 // 得到菜单XSLT样式文件
-                string xsltFilePath = PageUrl + m_ControlFilesPath + "/xml/" + MenubarSettings.customXSLFile;
+                string xsltFilePath = this.Page.Server.MapPath(PageUrl + (PageUrl.Length > 0 ? "/" : "") + MenuXMLRelPath + "/xml/" + MenubarSettings.customXSLFile);
 
                 // 装载转换样式
                 XslTransform xslt = new XslTransform();
@@ -583,7 +586,7 @@ namespace Evrefen.Web.UI.WebControls
                 try
                 {
                     xslt.Transform(xmlDoc.CreateNavigator(), null, transformedHtml);
-                    this.Page.Session["MenuHtml"] = "<div id='divMenu' style='position: absolute;'>" + transformedHtml.ToString() + "</div>";
+                    this.Page.Session[menuHtmlKey] = "<div id='divMenu' style='position: absolute;'>" + transformedHtml.ToString() + "</div>";
                 }
                 finally
                 {
@@ -593,7 +596,7 @@ namespace Evrefen.Web.UI.WebControls
             }
 
             // 呈现菜单HTML控制
-            output.Write(this.Page.Session["MenuHtml"]);
+            output.Write(this.Page.Session[menuHtmlKey]);
     
         }
 

@@ -27,8 +27,9 @@ namespace Evrefen.Web.UI.WebControls.Tests
 
             Assert.DoesNotContain("optgroup", Select(page, "NoHeading"));
             string marked = Select(page, "Marked");
-            Assert.Contains("<optgroup label=\"Heading\">", marked);
+            Assert.Contains("<optgroup label=\"The &quot;heading&quot;\">", marked);
             Assert.Contains("<option value=\"optgroup\">Not a heading</option>", marked);
+            Assert.Contains("<option value=\"say &quot;hi&quot;\">Quoted</option>", marked);
         }
     }
 }

@@ -44,6 +44,28 @@ namespace Evrefen.Web.UI.WebControls.Tests
         }
 
         [Fact]
+        public void ADenialStaysWithItsRequestAndAnItemWithoutToolTipGetsOne()
+        {
+            string denied = Site.Get("/branches/Permissions.aspx");
+            Assert.Contains("title=\"DENIED_MESSAGE\"", Item(denied, "Admin"));
+            Assert.Contains("title=\"DENIED_MESSAGE\"", Item(denied, "Staff"));
+
+            string admitted = Item(Site.Get("/branches/Permissions.aspx?admin=1"), "Admin");
+            Assert.Contains("title=\"Administration\"", admitted);
+            Assert.Contains("onclick=", admitted);
+        }
+
+        [Fact]
+        public void TwoMenusOfOneApplicationRenderTheirOwnFilesAndSettings()
+        {
+            string page = Site.Get("/plain/Menus.aspx");
+
+            Assert.Contains(">Open</a>", Item(page, "Open"));
+            Assert.Contains(">Next</a>", Item(page, "Next"));
+            Assert.Contains("var gDefaultLink = 'Start.aspx';", page);
+        }
+
+        [Fact]
         public void RecheckingOnPostBackSendsTheFilteredXml()
         {
             string page = Site.Get("/recheck/Default.aspx");

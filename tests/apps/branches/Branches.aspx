@@ -11,8 +11,9 @@
 			<asp:ListItem Value="b">B</asp:ListItem>
 		</ev:GroupListBox>
 		<ev:GroupListBox ID="Marked" runat="server" OptionGroupValue="-">
-			<asp:ListItem Value="-">Heading</asp:ListItem>
+			<asp:ListItem Value="-">The "heading"</asp:ListItem>
 			<asp:ListItem Value="optgroup">Not a heading</asp:ListItem>
+			<asp:ListItem Value='say "hi"'>Quoted</asp:ListItem>
 		</ev:GroupListBox>
 		<ev:ContextMenu ID="Childless" runat="server" XmlFileFullPathName="menu/xml/childless.xml" />
 	</form>
