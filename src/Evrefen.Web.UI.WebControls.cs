@@ -30,10 +30,10 @@ namespace Evrefen.Web.UI.WebControls
 		{
 			get
 			{
-				object obj2 = ViewState["ContextMenuScriptPath"];
+				object path = ViewState["ContextMenuScriptPath"];
 				// When nothing is stored in ViewState, this falls back to "menu/js". The value
 				// should carry no trailing slash, because Render appends "/contextmenu.js".
-				return ((obj2 == null) ? "menu/js" : ((string)obj2));
+				return ((path == null) ? "menu/js" : ((string)path));
 			}
 			set
 			{
@@ -73,10 +73,10 @@ namespace Evrefen.Web.UI.WebControls
 		{
 			get
 			{
-				object obj2 = ViewState["ContextMenuXmlFileFullPathName"];
+				object path = ViewState["ContextMenuXmlFileFullPathName"];
 				// The path is relative to the application and is resolved with Server.MapPath in
 				// Render.
-				return ((obj2 == null) ? "menu/xml/contextmenu.xml" : ((string)obj2));
+				return ((path == null) ? "menu/xml/contextmenu.xml" : ((string)path));
 			}
 			set
 			{

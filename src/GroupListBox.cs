@@ -47,7 +47,7 @@ namespace Evrefen.Web.UI.WebControls
         {
             // Set once the first group is open. Items before the first heading render outside any
             // group.
-            bool isFirstOptGroup = false;
+            bool isOptGroupOpen = false;
             foreach (ListItem li in Items)
             {
                 if (li.Value != OptionGroupValue)
@@ -58,17 +58,17 @@ namespace Evrefen.Web.UI.WebControls
                 {
                     // Each new heading closes the previous group, because optgroup elements cannot
                     // be nested.
-                    if (isFirstOptGroup)
+                    if (isOptGroupOpen)
                         OptionGroupEndTag(writer);
                     else
-                        isFirstOptGroup = true;
+                        isOptGroupOpen = true;
                     OptionGroupBeginTag(li, writer);
                 }
             }
 
             // Closes the last open group. If there are no headings, no optgroup tags are written
             // at all.
-            if (isFirstOptGroup)
+            if (isOptGroupOpen)
                 OptionGroupEndTag(writer);
         }
 

@@ -1,4 +1,4 @@
-// 文件名：PageScript.cs
+// 文件名：TextScript.cs
 // 文件功能描述：更多的页面脚本
 using System;
 
