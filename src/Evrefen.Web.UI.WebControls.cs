@@ -206,7 +206,6 @@ namespace Evrefen.Web.UI.WebControls
                     {
                         sb.Append("image=" + ImageUrl + "/" + drItem["imgurl"].ToString().Trim() + ";");
                     }
-                   string  showmenu = drItem["showmenu"].ToString().Trim();
                     if (drItem["showmenu"].ToString().Trim() != "")
                     {
                         sb.Append("showmenu=" + drItem["menuid"].ToString().Trim() + ";");

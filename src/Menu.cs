@@ -351,11 +351,11 @@ namespace Evrefen.Web.UI.WebControls
             output.Write("var gCustomOnClick = '" + MenubarSettings.customOnClick + "';");
             output.Write("var gCustomOnClickIsInFrame = '" + MenubarSettings.customOnClickIsInFrame.ToString().ToLower() + "';");
             output.Write("var gCanNavigateIsInFrame = '" + MenubarSettings.canNavigateIsInFrame.ToString().ToLower() + "';");
-            output.Write("var gImgUrl = '" + MenubarSettings.imgUrl.ToString().ToLower() + "';");
-            output.Write("var gMenuXMLFileName = '" + MenuXMLFileName.ToString().ToLower() + "';");
+            output.Write("var gImgUrl = '" + MenubarSettings.imgUrl.ToLower() + "';");
+            output.Write("var gMenuXMLFileName = '" + MenuXMLFileName.ToLower() + "';");
             // Page URL and folder are lower-cased together, for example "/Site" and
             // "aspnet_client" give "/site/aspnet_client".
-            output.Write("var gPageUrl = '" + this.PageUrl.ToString().ToLower() + "/" + MenuXMLRelPath.ToString().ToLower() + "';");
+            output.Write("var gPageUrl = '" + this.PageUrl.ToLower() + "/" + MenuXMLRelPath.ToLower() + "';");
             output.Write("</script>");
             output.Write("<SCRIPT LANGUAGE='JavaScript' SRC='" + MenuXMLRelPath + "/js/"+MenubarSettings.customJSFile+"'></SCRIPT>" + Environment.NewLine);
 

@@ -24,10 +24,6 @@ public class MenuItemClickedEventArgs : EventArgs
     public MenuItemClickedEventArgs(string currentMenuItem, string nextMenuItem, HybridDictionary additionalArgs)
         : this(currentMenuItem, nextMenuItem)
     {
-        // The chained constructor already set the first two fields. Only m_AdditionalArgs is new
-        // here.
-        m_CurrentMenuItem=currentMenuItem;
-        m_NextMenuItem=nextMenuItem;
         m_AdditionalArgs=additionalArgs;
     }
 
