@@ -267,7 +267,8 @@ namespace Evrefen.Web.UI.WebControls
         /// </summary>
         private XmlDocument GetMenuXml()
         {
-            XmlDocument xdoc = this.Page.Cache["CacheMenuXmlData" + m_ControlFilesPath + MenuXMLFileName] as XmlDocument;
+            string cacheKey = "CacheMenuXmlData" + m_ControlFilesPath + MenuXMLFileName;
+            XmlDocument xdoc = this.Page.Cache[cacheKey] as XmlDocument;
 
             if (xdoc == null)
             {
@@ -281,7 +282,7 @@ namespace Evrefen.Web.UI.WebControls
                     xdoc.Load(m_ControlFilesPath + "\\xml\\" + MenuXMLFileName);
 
                 // 将加载的菜单XML装入缓存
-                this.Page.Cache["CacheMenuXmlData" + m_ControlFilesPath + MenuXMLFileName] = xdoc;
+                this.Page.Cache[cacheKey] = xdoc;
             }
 
             return xdoc;
@@ -377,14 +378,14 @@ namespace Evrefen.Web.UI.WebControls
             {
                 // 输出 菜单数据
                 output.Write("<xml id='xmlMenuData' src='" + MenuXMLRelPath + "/xml/" + MenuXMLFileName + "'/>" + Environment.NewLine);
-                string menuHtmlKey = "MenuHtml" + m_ControlFilesPath + MenuXMLFileName + PageUrl + MenubarSettings.customXSLFile;
+                string menuHtmlKey = GetMenuHtmlKey();
 
                 // 缓存菜单不存在
                 if (this.Page.Cache[menuHtmlKey] == null)
                 {
 
                     // 得到菜单XSLT样式文件路径
-                    string xsltFilePath = this.Page.Server.MapPath(PageUrl + (PageUrl.Length > 0 ? "/" : "") + MenuXMLRelPath + "/xml/" + MenubarSettings.customXSLFile);
+                    string xsltFilePath = GetXslFilePath();
 
                     // 装载转换样式
                     XslTransform xslt = new XslTransform();
@@ -545,7 +546,7 @@ namespace Evrefen.Web.UI.WebControls
         {
             // 输出菜单数据
             output.Write("<xml id='xmlMenuData' src='/" + MenuXMLRelPath + "/xml/" + MenuXMLFileName + "'/>" + Environment.NewLine);
-            string menuHtmlKey = "MenuHtml" + m_ControlFilesPath + MenuXMLFileName + PageUrl + MenubarSettings.customXSLFile;
+            string menuHtmlKey = GetMenuHtmlKey();
 
             // 用于存储在会话中的 HTML 不存在
             if (this.Page.Session[menuHtmlKey] == null)
@@ -573,7 +574,7 @@ namespace Evrefen.Web.UI.WebControls
                 sbMenu.Remove(0, sbMenu.Length); // 丢弃值
 
                 // 得到菜单XSLT样式文件
-                string xsltFilePath = this.Page.Server.MapPath(PageUrl + (PageUrl.Length > 0 ? "/" : "") + MenuXMLRelPath + "/xml/" + MenubarSettings.customXSLFile);
+                string xsltFilePath = GetXslFilePath();
 
                 // 装载转换样式
                 XslTransform xslt = new XslTransform();
@@ -651,6 +652,18 @@ namespace Evrefen.Web.UI.WebControls
                 srvAppPath += "/";
 
             return srvAppPath;
+        }
+        // -----------------------------------------------------------------------
+        // 菜单HTML的缓存(Cache 或 Session)键: 按XML文件、PageUrl和XSL文件区分
+        private string GetMenuHtmlKey()
+        {
+            return "MenuHtml" + m_ControlFilesPath + MenuXMLFileName + PageUrl + MenubarSettings.customXSLFile;
+        }
+        // -----------------------------------------------------------------------
+        // XSLT样式文件的物理路径, PageUrl 设置时在其后加 "/"
+        private string GetXslFilePath()
+        {
+            return this.Page.Server.MapPath(PageUrl + (PageUrl.Length > 0 ? "/" : "") + MenuXMLRelPath + "/xml/" + MenubarSettings.customXSLFile);
         }
         // -----------------------------------------------------------------------
         private void SetMenubarSettings(XmlNode settings)
